@@ -1,0 +1,1 @@
+<%@ Application Inherits="AnalyticsGadget.GadgetApplication" Language="C#" %>
