@@ -16,7 +16,7 @@ namespace AnalyticsGadget.Controllers
             // Visits sort first so the busiest countries lead; country only breaks ties between
             // equal visit counts.
             query.AddSortBy(MetricType.Visits, SortDirection.Descending);
-            query.AddSortBy(DimensionType.Country, SortDirection.Descending);
+            query.AddSortBy(DimensionType.Country, SortDirection.Ascending);
             // Without a timespan the query has no period; the gadget's stored setting is passed
             // in.
             query.SetTimespan(timespan);
