@@ -109,7 +109,7 @@ namespace AnalyticsGadget
             // Only one metric is sent, which is why each row reads Metrics[0] below.
             metrics = "ga:" + query.Metric.ToString().ToLower();
 
-            foreach (SortBy sort in query.SortyByList)
+            foreach (SortBy sort in query.SortByList)
             {
                 if (sortBy != string.Empty)
                 {

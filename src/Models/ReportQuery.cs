@@ -85,7 +85,7 @@ namespace AnalyticsGadget.Models
     {
 
         List<DimensionType> _dimensionList;
-        List<SortBy> _sortyByList;
+        List<SortBy> _sortByList;
 
         DateTime? _startDate, _stopDate;
         string _profileID;
@@ -99,7 +99,7 @@ namespace AnalyticsGadget.Models
             ProfileID = profileID;
             Metric = metric;
             _dimensionList = new List<DimensionType>();
-            _sortyByList = new List<SortBy>();
+            _sortByList = new List<SortBy>();
         }
 
         #region Public Properties
@@ -140,9 +140,9 @@ namespace AnalyticsGadget.Models
             get { return _dimensionList.ToArray(); }
         }
 
-        public SortBy[] SortyByList
+        public SortBy[] SortByList
         {
-            get { return _sortyByList.ToArray(); }
+            get { return _sortByList.ToArray(); }
         }
 
         public int MaxRecords
@@ -167,7 +167,7 @@ namespace AnalyticsGadget.Models
 
         void AddSortBy(string dataField, SortDirection direction)
         {
-            _sortyByList.Add(new SortBy { DataField = dataField, Direction = direction });
+            _sortByList.Add(new SortBy { DataField = dataField, Direction = direction });
         }
 
         public void AddDimension(DimensionType dimension)
