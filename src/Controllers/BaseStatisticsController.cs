@@ -50,29 +50,29 @@ namespace AnalyticsGadget.Controllers
         protected void SaveSettings(ReportSettings settings)
         {
             //Create a new dynamic data store (or retrieve handle to existing).
-            DynamicDataStore s = DynamicDataStoreFactory.Instance.GetStore("AnalyticsGadgetStore");
+            DynamicDataStore store = DynamicDataStoreFactory.Instance.GetStore("AnalyticsGadgetStore");
             // Both methods create the store on demand so either may run first for a new
             // installation.
-            if (s == null)
+            if (store == null)
             {
-                s = DynamicDataStoreFactory.Instance.CreateStore("AnalyticsGadgetStore", typeof(ReportSettings));
+                store = DynamicDataStoreFactory.Instance.CreateStore("AnalyticsGadgetStore", typeof(ReportSettings));
             }
 
             //Save in the dynamic data store
-            s.Save(settings);
+            store.Save(settings);
         }
 
         protected ReportSettings LoadSettings(Guid gadgetId)
         {
             //Create a new dynamic data store (or retrieve handle to existing).
-            DynamicDataStore s = DynamicDataStoreFactory.Instance.GetStore("AnalyticsGadgetStore");
-            if (s == null)
+            DynamicDataStore store = DynamicDataStoreFactory.Instance.GetStore("AnalyticsGadgetStore");
+            if (store == null)
             {
-                s = DynamicDataStoreFactory.Instance.CreateStore("AnalyticsGadgetStore", typeof(ReportSettings));
+                store = DynamicDataStoreFactory.Instance.CreateStore("AnalyticsGadgetStore", typeof(ReportSettings));
             }
 
             //Look up the settings for this gadget in the dynamic data store
-            ReportSettings result = s.Find<ReportSettings>("GadgetId", gadgetId).FirstOrDefault();
+            ReportSettings result = store.Find<ReportSettings>("GadgetId", gadgetId).FirstOrDefault();
             // Only the first match is used if several records share a GadgetId.
             if (result != null)
             {
@@ -81,7 +81,7 @@ namespace AnalyticsGadget.Controllers
 
             // First use defaults to the first profile and a one-month span.
             result = new ReportSettings { GadgetId = gadgetId, ProfileID = StatisticsHelper.DefaultProfile.ID, Timespan = Timespan.Month };
-            s.Save(result);
+            store.Save(result);
             return result;
         }
 
