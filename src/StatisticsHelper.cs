@@ -152,10 +152,10 @@ namespace AnalyticsGadget
 
 
             AnalyticsService analyticsService = CreateServiceProxy();
-            DataFeed profileFeed = analyticsService.Query(dQuery);
+            DataFeed dataFeed = analyticsService.Query(dQuery);
 
 
-            foreach (DataEntry entry in profileFeed.Entries)
+            foreach (DataEntry entry in dataFeed.Entries)
             {
 
                 ReportData rd = new ReportData();
@@ -187,10 +187,10 @@ namespace AnalyticsGadget
 
         }
 
-        private static Profile GetProfile(string profile)
+        private static Profile GetProfile(string profileID)
         {
             IEnumerable<Profile> result = from p in Profiles
-                                          where p.ID == profile
+                                          where p.ID == profileID
                                           select p;
             return result.SingleOrDefault();
         }
